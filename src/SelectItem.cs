@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds the index of a selectable entry.
+/// </summary>
+public class SelectItem : MonoBehaviour {
+
+	public int index;
+
+}
