@@ -240,13 +240,11 @@ public class AIEnemy : MonoBehaviour
 			PathologicalGames.PoolManager.Pools["Pool"].Despawn(bullet, 1f);
 			break;
 			case 2:
-				// The melee cases 2, 4 and 6 hit RedEnemyController, where case 0 hits
-				// BlueEnemyController. These targets take an extra leading argument of 0.
-				if(target.GetComponent<RedEnemyController>()!=null)
+				if(target.GetComponent<BlueEnemyController>()!=null)
 				{
-					damage = 100f/(100f + target.GetComponent<RedEnemyController>().DetailEnemy.mDefen)*DataEnemy.mAttack * 2;
+					damage = 100f/(100f + target.GetComponent<BlueEnemyController>().DetailEnemy.mDefen)*DataEnemy.mAttack * 2;
 					damage +=UnityEngine.Random.Range(damage*-0.1f,damage * 0.1f);
-					target.GetComponent<RedEnemyController>().EnemyHit(0,false,Mathf.RoundToInt(damage));
+					target.GetComponent<BlueEnemyController>().EnemyHit(false,Mathf.RoundToInt(damage));
 				}
 				if(target.GetComponent<PlayerController>()!=null)
 				{
@@ -292,11 +290,11 @@ public class AIEnemy : MonoBehaviour
 			PathologicalGames.PoolManager.Pools["Pool"].Despawn(bullet, 1f);
 			break;
 			case 4:
-				if(target.GetComponent<RedEnemyController>() != null)
+				if(target.GetComponent<BlueEnemyController>() != null)
 				{
-					damage = 100f / (100f + target.GetComponent<RedEnemyController>().DetailEnemy.mDefen) * DataEnemy.mAttack * 2;
+					damage = 100f / (100f + target.GetComponent<BlueEnemyController>().DetailEnemy.mDefen) * DataEnemy.mAttack * 2;
 					damage += UnityEngine.Random.Range(damage * -0.1f, damage * 0.1f);
-					target.GetComponent<RedEnemyController>().EnemyHit(0, false, Mathf.RoundToInt(damage));
+					target.GetComponent<BlueEnemyController>().EnemyHit(false, Mathf.RoundToInt(damage));
 				}
 				if(target.GetComponent<PlayerController>() != null)
 				{
@@ -342,11 +340,11 @@ public class AIEnemy : MonoBehaviour
 			PathologicalGames.PoolManager.Pools["Pool"].Despawn(bullet, 1f);
 			break;
 			case 6:
-				if(target.GetComponent<RedEnemyController>() != null)
+				if(target.GetComponent<BlueEnemyController>() != null)
 				{
-					damage = 100f / (100f + target.GetComponent<RedEnemyController>().DetailEnemy.mDefen) * DataEnemy.mAttack * 2;
+					damage = 100f / (100f + target.GetComponent<BlueEnemyController>().DetailEnemy.mDefen) * DataEnemy.mAttack * 2;
 					damage += UnityEngine.Random.Range(damage * -0.1f, damage * 0.1f);
-					target.GetComponent<RedEnemyController>().EnemyHit(0, false, Mathf.RoundToInt(damage));
+					target.GetComponent<BlueEnemyController>().EnemyHit(false, Mathf.RoundToInt(damage));
 				}
 				if(target.GetComponent<PlayerController>() != null)
 				{

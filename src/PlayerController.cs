@@ -321,12 +321,9 @@ public class PlayerController : MonoBehaviour
                                                 enemy_target.GetComponent<AIEnemy>().PushFromPlayer();
                                                 enemy_target.GetComponent<AIEnemy>().AIEnemyHit(1, false, (damage * GameManager.instance().SkillLevel[0].array[2] * (1.25f)));
                                             }
-                                            // The boss check reads the main target, not the loop
-                                            // variable, so the boss is hit once for each nearby
-                                            // enemy found.
-                                            if (EnemyTarget.GetComponent<BossController>() != null)
+                                            if (enemy_target.GetComponent<BossController>() != null)
                                             {
-                                                EnemyTarget.GetComponent<BossController>().EnemyHit(1, false, (damage * GameManager.instance().SkillLevel[0].array[2] * (1.25f)));
+                                                enemy_target.GetComponent<BossController>().EnemyHit(1, false, (damage * GameManager.instance().SkillLevel[0].array[2] * (1.25f)));
                                             }
                                         }
                                     }
@@ -399,9 +396,9 @@ public class PlayerController : MonoBehaviour
                                                 enemy_target.GetComponent<AIEnemy>().AIEnemyHit(1, true, (damage * GameManager.instance().SkillLevel[0].array[2] * (1.25f)));
                                                 enemy_target.GetComponent<AIEnemy>().PushFromPlayer();
                                             }
-                                            if (EnemyTarget.GetComponent<BossController>() != null)
+                                            if (enemy_target.GetComponent<BossController>() != null)
                                             {
-                                                EnemyTarget.GetComponent<BossController>().EnemyHit(1, true, (damage * GameManager.instance().SkillLevel[0].array[2] * (1.25f)));
+                                                enemy_target.GetComponent<BossController>().EnemyHit(1, true, (damage * GameManager.instance().SkillLevel[0].array[2] * (1.25f)));
                                             }
                                         }
                                     }
@@ -612,11 +609,7 @@ public class PlayerController : MonoBehaviour
                                         {
                                             if (enemy_target.GetComponent<RedEnemyController>() != null)
                                             {
-                                                // In this crit branch the red enemy uses
-                                                // SkillLevel[2].array[1] while the other types use
-                                                // array[2]. Keep that in mind when tuning the area
-                                                // values.
-                                                enemy_target.GetComponent<RedEnemyController>().EnemyHit(1, true, (damage * GameManager.instance().SkillLevel[2].array[1] * (1.25f)));
+                                                enemy_target.GetComponent<RedEnemyController>().EnemyHit(1, true, (damage * GameManager.instance().SkillLevel[2].array[2] * (1.25f)));
                                                 enemy_target.GetComponent<RedEnemyController>().AbsorbToPlayer(EnemyTarget.transform.position);
                                             }
                                             if (enemy_target.GetComponent<AIEnemy>() != null)
@@ -836,7 +829,7 @@ public class PlayerController : MonoBehaviour
                             weaponTemp.transform.rotation = Quaternion.identity;
                             weaponTemp.gameObject.GetComponent<Rigidbody2D>().AddForce(Vector2.right * 150 * DetailPlayer.mAttackSpeed);
                             weaponTemp.GetComponent<BulletController>().type = 1;
-                            weaponTemp.GetComponent<BulletController>().attack = DetailPlayer.mAttack * GameManager.instance().SkillLevel[4].array[1] * (1.25f);
+                            weaponTemp.GetComponent<BulletController>().attack = DetailPlayer.mAttack * GameManager.instance().SkillLevel[5].array[1] * (1.25f);
                             weaponTemp.GetComponent<BulletController>().crit = DetailPlayer.mCrit;
                             weaponTemp.GetComponent<BulletController>().mTypeOfBullet = 7;
                             PoolManager.Pools["Pool"].Despawn(weaponTemp, 1f);
@@ -1862,7 +1855,7 @@ public class PlayerController : MonoBehaviour
     }
     /// <summary>
     /// Fire sword skill 2. For its whole duration PlayerHit ignores damage, and the sprite is
-    /// tinted gold as a visual cue. The duration is SkillLevel[5].array[1] * 1.5 seconds, so a
+    /// tinted gold as a visual cue. The duration is SkillLevel[0].array[1] * 1.5 seconds, so a
     /// value of 2 gives 3 seconds. The flag and the tint are restored together only after the wait.
     /// A second start while one is running would be ended by whichever wait finishes first.
     /// </summary>
@@ -1880,9 +1873,7 @@ public class PlayerController : MonoBehaviour
         effect_2.gameObject.GetComponent<Effect>().ResetEffect();
 
         IncludePlayer[mIndexPlayer].GetComponent<tk2dSprite>().color = new Color(1f, 215f / 255f, 0f, 1);
-        // The duration comes from slot 5 of SkillLevel, not slot 0, even though this branch only
-        // runs for hero index 0. Change the two together if the skill table layout changes.
-        yield return new WaitForSeconds(GameManager.instance().SkillLevel[5].array[1] * 1.5f);
+        yield return new WaitForSeconds(GameManager.instance().SkillLevel[0].array[1] * 1.5f);
         _bIsS2 = false;
         IncludePlayer[mIndexPlayer].GetComponent<tk2dSprite>().color = new Color(1f, 1f, 1f, 1);
     }
