@@ -36,6 +36,7 @@ public static class Program
 		int kills = 0, exp = 0, nextSkill = 1;
 		float watchUntil = -1f, nextReport = 5f;
 		Dictionary<GameObject, float> before = null;
+		int heard = 0;
 
 		// The press: held to the right of the hero for a moment, then released.
 		for (int i = 0; i < 75; i++)
@@ -58,12 +59,13 @@ public static class Program
 			Frame();
 			if (before != null && clock >= watchUntil)
 			{
-				Effects(before);
+				Effects(before, heard);
 				before = null;
 			}
 			if (nextSkill <= 3 && !s.Hero._bIsSkill && watchUntil < clock && inReach)
 			{
 				before = Snapshot();
+				heard = s.Audio.played.Count;
 				if (nextSkill == 1) { s.Hero.Skill_1(); }
 				else if (nextSkill == 2) { s.Hero.Skill_2(); }
 				else { s.Hero.Skill_3(); }
@@ -150,10 +152,10 @@ public static class Program
 		return s.Controller.Players.Concat(s.Controller.Enemys).ToDictionary(u => u, u => Bar(u).ClipRect.x);
 	}
 
-	// What a skill changed: health bars, tints, buff icons, the hero's own stats.
-	static void Effects(Dictionary<GameObject, float> before)
+	// What a skill changed: sounds, health bars, tints, buff icons, the hero's own stats.
+	static void Effects(Dictionary<GameObject, float> before, int heard)
 	{
-		List<string> seen = new List<string>();
+		List<string> seen = new List<string> { "sounds " + string.Join(" ", s.Audio.played.Skip(heard).Select(c => c.name).Distinct()) };
 		foreach (KeyValuePair<GameObject, float> b in before)
 		{
 			float change = (Bar(b.Key).ClipRect.x - b.Value) * 100f;

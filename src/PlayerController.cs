@@ -388,13 +388,13 @@ public class PlayerController : MonoBehaviour
                                         {
                                             if (enemy_target.GetComponent<RedEnemyController>() != null)
                                             {
-                                                enemy_target.GetComponent<RedEnemyController>().EnemyHit(1, true, (damage * GameManager.instance().SkillLevel[0].array[2] * (1.25f)));
                                                 enemy_target.GetComponent<RedEnemyController>().PushFromPlayer();
+                                                enemy_target.GetComponent<RedEnemyController>().EnemyHit(1, true, (damage * GameManager.instance().SkillLevel[0].array[2] * (1.25f)));
                                             }
                                             if (enemy_target.GetComponent<AIEnemy>() != null)
                                             {
-                                                enemy_target.GetComponent<AIEnemy>().AIEnemyHit(1, true, (damage * GameManager.instance().SkillLevel[0].array[2] * (1.25f)));
                                                 enemy_target.GetComponent<AIEnemy>().PushFromPlayer();
+                                                enemy_target.GetComponent<AIEnemy>().AIEnemyHit(1, true, (damage * GameManager.instance().SkillLevel[0].array[2] * (1.25f)));
                                             }
                                             if (enemy_target.GetComponent<BossController>() != null)
                                             {

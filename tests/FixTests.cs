@@ -92,4 +92,21 @@ public class FixTests
 		// The ice arrow's chill takes its first tenth in the same frame.
 		Assert.Equal(hit, hp - red.mCurrentHpEnemy / 0.9f, 2);
 	}
+
+	[Fact]
+	public void ARedSoldierKilledByAFireSwordSkillThreeCritLeavesTheField()
+	{
+		BattleScene s = Battle.Start(0, 1);
+		RedEnemyController red = s.Reds[0];
+		Battle.Only(s, s.Hero, red);
+		Battle.Freeze(red);
+		Battle.FaceRight(s);
+		Battle.Place(red, s.Hero.transform.position.x + 0.6f);
+		s.Hero.DetailPlayer.mCrit = 1f;
+		red.mCurrentHpEnemy = 1f;
+		s.Hero.Skill_3();
+		Battle.Run(2f);
+		Assert.True(red.isDie);
+		Assert.DoesNotContain(red.gameObject, s.Controller.Enemys);
+	}
 }
