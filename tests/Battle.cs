@@ -28,6 +28,24 @@ static class Battle
 		return s;
 	}
 
+	/// <summary>
+	/// The hero facing the red sword soldier, who stands still at the gap; the others are gone.
+	/// </summary>
+	public static BattleScene Duel(int hero, float gap, bool tough)
+	{
+		BattleScene s = Start(hero, 1);
+		RedEnemyController red = s.Reds[0];
+		Only(s, s.Hero, red);
+		Freeze(red);
+		if (tough)
+		{
+			Tough(red);
+		}
+		FaceRight(s);
+		Place(red, s.Hero.transform.position.x + gap);
+		return s;
+	}
+
 	public static void Run(float seconds)
 	{
 		EngineHost.Run(seconds);

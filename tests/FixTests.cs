@@ -54,13 +54,8 @@ public class FixTests
 	[Fact]
 	public void EarthSwordSkillThreeCritTakesSkillThreesLevelOnARedSoldier()
 	{
-		BattleScene s = Battle.Start(2, 1);
+		BattleScene s = Battle.Duel(2, 0.6f, true);
 		RedEnemyController red = s.Reds[0];
-		Battle.Only(s, s.Hero, red);
-		Battle.Freeze(red);
-		Battle.Tough(red);
-		Battle.FaceRight(s);
-		Battle.Place(red, s.Hero.transform.position.x + 0.6f);
 		GameManager.instance().SkillLevel[2].array = new[] { 1, 1, 3 };
 		s.Hero.DetailPlayer.mCrit = 1f;
 		float hit = 100f / (100f + red.DetailEnemy.mDefen) * s.Hero.DetailPlayer.mAttack * 4f * 3f * 1.25f;
@@ -74,12 +69,8 @@ public class FixTests
 	[Fact]
 	public void WaterBowSkillTwoArrowTakesTheWaterBowsLevel()
 	{
-		BattleScene s = Battle.Start(5, 1);
+		BattleScene s = Battle.Duel(5, 1.5f, false);
 		RedEnemyController red = s.Reds[0];
-		Battle.Only(s, s.Hero, red);
-		Battle.Freeze(red);
-		Battle.FaceRight(s);
-		Battle.Place(red, s.Hero.transform.position.x + 1.5f);
 		GameManager.instance().SkillLevel[5].array[1] = 3;
 		s.Hero.DetailPlayer.mCrit = 0f;
 		float hit = 100f / (100f + red.DetailEnemy.mDefen) * s.Hero.DetailPlayer.mAttack * 3f * 1.25f * 2f;
@@ -96,12 +87,8 @@ public class FixTests
 	[Fact]
 	public void ARedSoldierKilledByAFireSwordSkillThreeCritLeavesTheField()
 	{
-		BattleScene s = Battle.Start(0, 1);
+		BattleScene s = Battle.Duel(0, 0.6f, false);
 		RedEnemyController red = s.Reds[0];
-		Battle.Only(s, s.Hero, red);
-		Battle.Freeze(red);
-		Battle.FaceRight(s);
-		Battle.Place(red, s.Hero.transform.position.x + 0.6f);
 		s.Hero.DetailPlayer.mCrit = 1f;
 		red.mCurrentHpEnemy = 1f;
 		s.Hero.Skill_3();

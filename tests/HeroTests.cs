@@ -34,12 +34,8 @@ public class HeroTests
 	[InlineData(1, 1.8f)]
 	public void HeroAttacksTheNearestEnemyInRangeAndAKillPays(int hero, float gap)
 	{
-		BattleScene s = Battle.Start(hero, 1);
+		BattleScene s = Battle.Duel(hero, gap, false);
 		RedEnemyController red = s.Reds[0];
-		Battle.Only(s, s.Hero, red);
-		Battle.Freeze(red);
-		Battle.FaceRight(s);
-		Battle.Place(red, s.Hero.transform.position.x + gap);
 
 		Battle.Run(1f);
 		Assert.True(red.mCurrentHpEnemy < red.mMaxHpEnemy);
@@ -54,13 +50,8 @@ public class HeroTests
 	[Fact]
 	public void DefenceScalesAHitAndACritDoublesIt()
 	{
-		BattleScene s = Battle.Start(0, 1);
+		BattleScene s = Battle.Duel(0, 0.6f, true);
 		RedEnemyController red = s.Reds[0];
-		Battle.Only(s, s.Hero, red);
-		Battle.Freeze(red);
-		Battle.Tough(red);
-		Battle.FaceRight(s);
-		Battle.Place(red, s.Hero.transform.position.x + 0.6f);
 		float normal = 100f / (100f + red.DetailEnemy.mDefen) * s.Hero.DetailPlayer.mAttack * 2f;
 
 		s.Hero.DetailPlayer.mCrit = 0f;
@@ -268,13 +259,7 @@ public class HeroTests
 	[Fact]
 	public void ASecondWaterCloneReplacesTheFirst()
 	{
-		BattleScene s = Battle.Start(4, 1);
-		RedEnemyController red = s.Reds[0];
-		Battle.Only(s, s.Hero, red);
-		Battle.Freeze(red);
-		Battle.Tough(red);
-		Battle.FaceRight(s);
-		Battle.Place(red, s.Hero.transform.position.x + 0.6f);
+		BattleScene s = Battle.Duel(4, 0.6f, true);
 		s.Hero.Skill_1();
 		Battle.Run(1f);
 		GameObject first = s.Controller.Players.Single(p => p.name == "WaterClone");
