@@ -37,6 +37,7 @@ public static class Program
 		float watchUntil = -1f, nextReport = 5f;
 		Dictionary<GameObject, float> before = null;
 		int heard = 0;
+		HashSet<string> struck = new HashSet<string>();
 
 		// The press: held to the right of the hero for a moment, then released.
 		for (int i = 0; i < 75; i++)
@@ -59,8 +60,18 @@ public static class Program
 			Frame();
 			if (before != null && clock >= watchUntil)
 			{
-				Effects(before, heard);
+				Effects(before, heard, struck);
 				before = null;
+				struck.Clear();
+			}
+			foreach (GameObject unit in before == null ? new List<GameObject>() : s.Controller.Enemys)
+			{
+				tk2dSpriteAnimator animator = unit.GetComponentInChildren<tk2dSpriteAnimator>();
+				string clip = animator == null || animator.CurrentClip == null ? "" : animator.CurrentClip.name;
+				if (clip.EndsWith("-hit") || clip.EndsWith("-Hit") || clip.EndsWith("-hurt") || clip.EndsWith("-Hurt"))
+				{
+					struck.Add(unit.name + (clip.EndsWith("it") ? " pushed back" : " hurt"));
+				}
 			}
 			if (nextSkill <= 3 && !s.Hero._bIsSkill && watchUntil < clock && inReach)
 			{
@@ -71,7 +82,7 @@ public static class Program
 				else { s.Hero.Skill_3(); }
 				Console.WriteLine(At() + "skill " + nextSkill + (s.Hero._bIsSkill ? " used" : " does nothing"));
 				nextSkill++;
-				watchUntil = clock + 1.5f;
+				watchUntil = clock + 1.2f;
 			}
 			foreach (GameObject unit in s.Controller.Players.Where(p => !known.Contains(p)).ToList())
 			{
@@ -152,10 +163,11 @@ public static class Program
 		return s.Controller.Players.Concat(s.Controller.Enemys).ToDictionary(u => u, u => Bar(u).ClipRect.x);
 	}
 
-	// What a skill changed: sounds, health bars, tints, buff icons, the hero's own stats.
-	static void Effects(Dictionary<GameObject, float> before, int heard)
+	// What a skill changed: sounds, blows, health bars, tints, buff icons, the hero's own stats.
+	static void Effects(Dictionary<GameObject, float> before, int heard, HashSet<string> struck)
 	{
 		List<string> seen = new List<string> { "sounds " + string.Join(" ", s.Audio.played.Skip(heard).Select(c => c.name).Distinct()) };
+		seen.AddRange(struck);
 		foreach (KeyValuePair<GameObject, float> b in before)
 		{
 			float change = (Bar(b.Key).ClipRect.x - b.Value) * 100f;
