@@ -76,6 +76,46 @@ public class BulletTests
 	}
 
 	[Fact]
+	public void ABaseAtZeroEndsTheBattleOnce()
+	{
+		BattleScene s = Battle.Start(0, 1);
+		Battle.Only(s, s.EnemyHome);
+		Fire(s.PlayerBullet, 1000f, 0f, s.EnemyHome);
+		EngineHost.Step();
+		Assert.True(s.EnemyHome.isDie);
+		Assert.True(s.Controller._bIsFinish);
+		Assert.True(s.ResultWindow.activeSelf);
+
+		// A later hit on the fallen base changes nothing.
+		s.ResultWindow.SetActive(false);
+		Fire(s.PlayerBullet, 30f, 0f, s.EnemyHome);
+		EngineHost.Step();
+		Assert.False(s.ResultWindow.activeSelf);
+	}
+
+	[Fact]
+	public void ADamageNumberFloatsUpAndGoesBackToThePool()
+	{
+		BattleScene s = Battle.Start(0, 1);
+		RedEnemyController red = s.Reds[0];
+		Battle.Only(s, red);
+		Battle.Freeze(red);
+		// The pool hands this number to the next hit.
+		Transform number = PoolManager.Pools["Pool"].Spawn(s.HpHitPrefab);
+		PoolManager.Pools["Pool"].Despawn(number);
+
+		Fire(s.PlayerBullet, 20f, 0f, red);
+		EngineHost.Step();
+		Assert.True(number.gameObject.activeSelf);
+		float y = number.position.y;
+		Battle.Run(0.5f);
+		Assert.True(number.position.y > y);
+		Assert.True(number.gameObject.activeSelf);
+		Battle.Run(0.4f);
+		Assert.False(number.gameObject.activeSelf);
+	}
+
+	[Fact]
 	public void FirePoisonIceAndPushArrows()
 	{
 		BattleScene s = Battle.Start(0, 1);

@@ -213,6 +213,18 @@ public class UnitTests
 	}
 
 	[Fact]
+	public void BlueSoldierDiesAndGoesBackToThePool()
+	{
+		BattleScene s = Battle.Start(0, 1);
+		Battle.Only(s, s.Blue);
+		s.Blue.EnemyHit(false, 100000f);
+		Assert.Equal("blue-enemy-sword-die", Battle.Clip(s.Blue.animatorEnemy));
+		Battle.Run(1f);
+		Assert.DoesNotContain(s.Blue.gameObject, s.Controller.Players);
+		Assert.False(s.Blue.gameObject.activeSelf);
+	}
+
+	[Fact]
 	public void BossAttacksANearTargetOnItsLeftBurnsAndDies()
 	{
 		BattleScene s = Battle.Start(0, 1);
