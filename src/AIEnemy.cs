@@ -69,9 +69,11 @@ public class AIEnemy : MonoBehaviour
         if (GameController.instance.Enemys.Count != 0)
         {          
            // Aggregate keeps whichever of two defenders is closer. On an exact tie it keeps the
-           // later one, so the result is the single nearest non-null defender.
+           // later one, so the result is the single nearest non-null defender, or null when none is
+           // left.
            target = GameController.instance.Players
                        .Where(x => x != null)
+                       .DefaultIfEmpty()
                        .Aggregate((current, next) => (Vector2.Distance(current.transform.position, this.transform.position) <
                                      Vector2.Distance(next.transform.position, this.transform.position)) ? current : next);
         }
@@ -340,6 +342,7 @@ public class AIEnemy : MonoBehaviour
 			PathologicalGames.PoolManager.Pools["Pool"].Despawn(bullet, 1f);
 			break;
 			case 6:
+			case 8:
 				if(target.GetComponent<BlueEnemyController>() != null)
 				{
 					damage = 100f / (100f + target.GetComponent<BlueEnemyController>().DetailEnemy.mDefen) * DataEnemy.mAttack * 2;
@@ -491,6 +494,7 @@ public class AIEnemy : MonoBehaviour
         // should run before a pooled enemy is used again.
         this.gameObject.GetComponent<BoxCollider2D>().enabled = true;
         time = 0;
+        isRunBack = false;
         isHurt = false;
         isDie = false;
         isEvent = false;

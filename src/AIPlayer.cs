@@ -28,6 +28,7 @@ public class AIPlayer : MonoBehaviour
 	public GameObject[] img_support;
 
 	public float mSpeed;
+	float mBaseSpeed;
 	public bool isDie;
 	public bool isHit;
     float time;
@@ -40,6 +41,7 @@ public class AIPlayer : MonoBehaviour
 		DataPlayer = DataService.instance.DataPlayer[mTypeOfPlayer][GameManager.instance().PlayerLevel[mTypeOfPlayer]];
 		mMaxHp = DataPlayer.mHp;
 		mCurrentHp = mMaxHp;
+		mBaseSpeed = mSpeed;
 	}
 
 	private void Start()
@@ -57,8 +59,8 @@ public class AIPlayer : MonoBehaviour
 		if (GameController.instance.Enemys.Count != 0)
 		{
 			// Picks the enemy closest to this unit, skipping entries that are null. If every entry
-			// is null, Aggregate gets an empty sequence and throws even though Count is not zero.
-			target = GameController.instance.Enemys.Where(x => x != null).Aggregate((current, next) => Vector2.Distance(current.transform.position, transform.position) < Vector2.Distance(next.transform.position, transform.position) ? current : next);
+			// is null, the target is null.
+			target = GameController.instance.Enemys.Where(x => x != null).DefaultIfEmpty().Aggregate((current, next) => Vector2.Distance(current.transform.position, transform.position) < Vector2.Distance(next.transform.position, transform.position) ? current : next);
 
 		}
 		else
@@ -319,6 +321,7 @@ public class AIPlayer : MonoBehaviour
 					PathologicalGames.PoolManager.Pools["Pool"].Despawn(bullet, 1f);
 					break;
 				case 6:
+				case 8:
 					if (target.GetComponent<RedEnemyController>() != null)
 					{
 						damage = 100f / (100f + target.GetComponent<RedEnemyController>().DetailEnemy.mDefen) * DataPlayer.mAttack * 2;
@@ -464,24 +467,23 @@ public class AIPlayer : MonoBehaviour
 	}
 	IEnumerator IEattackup()
 	{
-		float currentAttack = DataPlayer.mAttack;
-		// The attack boost adds 30%, so 50 becomes 65. The old value is captured and put back when
-		// the boost ends, so boosts that overlap can leave a raised value behind when they
-		// restore.
-		DataPlayer.mAttack = DataPlayer.mAttack + (DataPlayer.mAttack * 30) / 100;
+		float bonus = (DataPlayer.mAttack * 30) / 100;
+		// The attack boost adds 30%, so 50 becomes 65. The same amount is taken back when the boost
+		// ends, so boosts that overlap leave the value they started from.
+		DataPlayer.mAttack = DataPlayer.mAttack + bonus;
 		img_support[0].SetActive(true);
 		// The boost lasts 3 × skill level × 1.25 seconds, so level 2 gives 7.5 seconds.
 		yield return new WaitForSeconds((3) * GameManager.instance().SkillLevel[1].array[0] * 1.25f);
-		DataPlayer.mAttack = currentAttack;
+		DataPlayer.mAttack = DataPlayer.mAttack - bonus;
 		img_support[0].SetActive(false);
 	}
 	IEnumerator IEdefenseup()
 	{
-		float currentDefense = DataPlayer.mDefen;
-		DataPlayer.mDefen = DataPlayer.mDefen + (DataPlayer.mDefen * 30) / 100;
+		float bonus = (DataPlayer.mDefen * 30) / 100;
+		DataPlayer.mDefen = DataPlayer.mDefen + bonus;
 		img_support[1].SetActive(true);
 		yield return new WaitForSeconds((3) * GameManager.instance().SkillLevel[3].array[0] * 1.25f);
-		DataPlayer.mDefen = currentDefense;
+		DataPlayer.mDefen = DataPlayer.mDefen - bonus;
 		img_support[1].SetActive(false);
 	}
 	IEnumerator IEhealthup()
@@ -509,17 +511,17 @@ public class AIPlayer : MonoBehaviour
 	}
 	IEnumerator IEmoveup()
 	{
-		float currentmArmySpeed = mSpeed;
-		mSpeed = mSpeed + (mSpeed * 50) / 100;
+		float bonus = (mSpeed * 50) / 100;
+		mSpeed = mSpeed + bonus;
 		img_support[3].SetActive(true);
 		yield return new WaitForSeconds((3) * GameManager.instance().SkillLevel[6].array[0] * 1.25f);
-		mSpeed = currentmArmySpeed;
+		mSpeed = mSpeed - bonus;
 		img_support[3].SetActive(false);
 	}
 
 	/// <summary>
 	/// This restores a pooled unit for reuse. It turns the collider back on, clears the retreat
-	/// timer, sets health back to full, and hides the health bar at full width.
+	/// timer, undoes the boosts, sets health back to full, and hides the health bar at full width.
 	/// </summary>
 	public void ResetAI()
 	{
@@ -528,6 +530,14 @@ public class AIPlayer : MonoBehaviour
 		time = 0;
 
 		isDie = false;
+		// A boost still running at death stopped with the despawn, so the stats are read again
+		// from the table and the speed and the icons are put back.
+		DataPlayer = DataService.instance.DataPlayer[mTypeOfPlayer][GameManager.instance().PlayerLevel[mTypeOfPlayer]];
+		mSpeed = mBaseSpeed;
+		for (int i = 0; i < img_support.Length; i++)
+		{
+			img_support[i].SetActive(false);
+		}
 		// Max health is read again from DataPlayer, which the boosts in this class do not change.
 		mMaxHp = DataPlayer.mHp;
 		mCurrentHp = mMaxHp;
@@ -540,8 +550,7 @@ public class AIPlayer : MonoBehaviour
 	}
 
 	/// <summary>
-	/// This maps mTypeOfPlayer to the clip names in the sprite animation library. Type 8 has clips
-	/// but no attack case in HandleAnimationEvent.
+	/// This maps mTypeOfPlayer to the clip names in the sprite animation library.
 	/// </summary>
 	private void GetNameAnimation()
 	{

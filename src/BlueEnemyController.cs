@@ -133,20 +133,20 @@ public class BlueEnemyController : MonoBehaviour {
 
 	IEnumerator IEattackup()
 	{
-		float currentAttack = DetailEnemy.mAttack;
-		DetailEnemy.mAttack = DetailEnemy.mAttack + (DetailEnemy.mAttack * 30) / 100;
+		float bonus = (DetailEnemy.mAttack * 30) / 100;
+		DetailEnemy.mAttack = DetailEnemy.mAttack + bonus;
 		img_support[0].SetActive(true);
 		yield return new WaitForSeconds((3) * GameManager.instance().SkillLevel[1].array[0] * 1.25f);
-		DetailEnemy.mAttack = currentAttack;
+		DetailEnemy.mAttack = DetailEnemy.mAttack - bonus;
 		img_support[0].SetActive(false);
 	}
 	IEnumerator IEdefenseup()
 	{
-		float currentDefense = DetailEnemy.mDefen;
-		DetailEnemy.mDefen = DetailEnemy.mDefen + (DetailEnemy.mDefen * 30) / 100;
+		float bonus = (DetailEnemy.mDefen * 30) / 100;
+		DetailEnemy.mDefen = DetailEnemy.mDefen + bonus;
 		img_support[1].SetActive(true);
 		yield return new WaitForSeconds((3) * GameManager.instance().SkillLevel[3].array[0] * 1.25f);
-		DetailEnemy.mDefen = currentDefense;
+		DetailEnemy.mDefen = DetailEnemy.mDefen - bonus;
 		img_support[1].SetActive(false);
 	}
 	IEnumerator IEhealthup()
@@ -170,11 +170,11 @@ public class BlueEnemyController : MonoBehaviour {
 	}
 	IEnumerator IEmoveup()
 	{
-		float currentSpeed = mArmySpeed;
-		mArmySpeed = mArmySpeed + (mArmySpeed * 50) / 100;
+		float bonus = (mArmySpeed * 50) / 100;
+		mArmySpeed = mArmySpeed + bonus;
 		img_support[3].SetActive(true);
 		yield return new WaitForSeconds((3) * GameManager.instance().SkillLevel[6].array[0] * 1.25f);
-		mArmySpeed = currentSpeed;
+		mArmySpeed = mArmySpeed - bonus;
 		img_support[3].SetActive(false);
 	}
 }

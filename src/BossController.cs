@@ -41,8 +41,8 @@ public GameObject bar_fill_hp;
 	private void Update () {
 		if (GameController.instance.Players.Count != 0) {
 			// Reduces the non-null players to the one closest to the boss; on equal distance the
-			// later entry wins.
-			target = GameController.instance.Players.Where (x => x != null).Aggregate ((current, next) => Vector2.Distance (current.transform.position, transform.position) < Vector2.Distance (next.transform.position, transform.position) ? current : next);
+			// later entry wins. With no non-null player left the target is null.
+			target = GameController.instance.Players.Where (x => x != null).DefaultIfEmpty ().Aggregate ((current, next) => Vector2.Distance (current.transform.position, transform.position) < Vector2.Distance (next.transform.position, transform.position) ? current : next);
 		} else {
 			target = null;
 		}
@@ -52,14 +52,16 @@ public GameObject bar_fill_hp;
 			// greater than target x); otherwise it stands. Velocity is zeroed either way, so the
 			// boss never moves.
 			if (target != null && Vector3.Distance (transform.position, target.transform.position) < 1.5f && transform.position.x > target.transform.position.x) {
-				// Hit and hurt clips are not cut short by the attack clip; AnimationCompleted
-				// clears both flags.
+				// Hit and hurt clips are not cut short by the attack or the stand clip;
+				// AnimationCompleted clears both flags.
 				if (!isHit && !isHurt) {
 					animatorEnemy.Play (AnimationAttack);
 				}
 				rigi2D.velocity = Vector2.zero;
 			} else {
-				animatorEnemy.Play (AnimationStand);
+				if (!isHit && !isHurt) {
+					animatorEnemy.Play (AnimationStand);
+				}
                 rigi2D.velocity = Vector2.zero;
             }
 		}
@@ -67,7 +69,8 @@ public GameObject bar_fill_hp;
 	private void HandleAnimationEvent (tk2dSpriteAnimator animator, tk2dSpriteAnimationClip clip, int frameNo) {
 		float dame = 0;
 		// Damage is applied on an animation event of the attack clip, not when the clip starts.
-		if (clip.name == AnimationAttack) {
+		// A clip that plays on after the battle ends may have no target left.
+		if (clip.name == AnimationAttack && target != null) {
 			if(target.GetComponent<PlayerController>() != null){
 				// Defense reduces damage by 100/(100+def), then it is doubled. For example, attack
 				// 16 against defense 50 gives 0.667*16*2 ≈ 21.3, and the ±10% jitter puts it

@@ -102,7 +102,7 @@ public class PlayerController : MonoBehaviour
 
         // Running happens only while the button is held and the round is not finished. Release and
         // finish both fall through to targeting and attacking.
-        if (Input.GetMouseButton(0) && !Physics.Raycast(ray, out hit3D, (1 << LayerMask.NameToLayer("UI"))) && GameController.instance._bIsFinish == false)
+        if (Input.GetMouseButton(0) && !Physics.Raycast(ray, out hit3D, Mathf.Infinity, (1 << LayerMask.NameToLayer("UI"))) && GameController.instance._bIsFinish == false)
         {
             Vector2 mouse = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
             Vector3 worldPos = Camera.main.WorldToScreenPoint
@@ -139,13 +139,13 @@ public class PlayerController : MonoBehaviour
         }
         else
         {
-            // The list can hold destroyed entries, which are skipped. The count check prevents
-            // Aggregate from running on an empty list.
+            // The list can hold destroyed entries, which are skipped. The count check keeps the
+            // last target while the list is empty.
             if (GameController.instance.Enemys.Count != 0)
             {
                 // Aggregate keeps whichever of each pair is closer, so the result is the nearest
-                // enemy to the hero.
-                EnemyTarget = GameController.instance.Enemys.Where(x => x != null)
+                // enemy to the hero, or null when every entry is destroyed.
+                EnemyTarget = GameController.instance.Enemys.Where(x => x != null).DefaultIfEmpty()
                 .Aggregate((current, next) =>
                     Vector2.Distance(current.transform.position, transform.position) <
                     Vector2.Distance(next.transform.position, transform.position) ? current : next);
@@ -307,7 +307,7 @@ public class PlayerController : MonoBehaviour
                                     // Area skill. Every enemy within 0.5 units of the main target
                                     // is pushed and damaged, and the target itself is included at
                                     // distance 0.
-                                    foreach (GameObject enemy_target in GameController.instance.Enemys)
+                                    foreach (GameObject enemy_target in GameController.instance.Enemys.Where(x => x != null))
                                     {
                                         if (Vector3.Distance(enemy_target.transform.position, EnemyTarget.transform.position) < 0.5f)
                                         {
@@ -382,7 +382,7 @@ public class PlayerController : MonoBehaviour
                                     break;
                                 case 3:
                                     AudioController.Instance.playAudio(AudioController.Instance.bomb);
-                                    foreach (GameObject enemy_target in GameController.instance.Enemys)
+                                    foreach (GameObject enemy_target in GameController.instance.Enemys.Where(x => x != null))
                                     {
                                         if (Vector3.Distance(enemy_target.transform.position, EnemyTarget.transform.position) < 0.5f)
                                         {
@@ -438,9 +438,9 @@ public class PlayerController : MonoBehaviour
                     break;
                 //Fire Ninja vs Bow 0.8
                 case 1:
-                    // Projectile hero. The arrow gets an impulse scaled by attack speed and is
-                    // returned to the pool after 0.8 seconds. That timer is what limits its travel
-                    // distance.
+                    // Projectile hero. The arrow gets an impulse toward the side the hero faces,
+                    // scaled by attack speed, and is returned to the pool after 0.8 seconds. That
+                    // timer is what limits its travel distance.
                     switch (_iTypeOfSkill)
                     {
                         case 0:
@@ -449,7 +449,7 @@ public class PlayerController : MonoBehaviour
                             weaponTemp = PoolManager.Pools["Pool"].Spawn(WeaponPrefab[0]);
                             weaponTemp.position = new Vector3(gameObject.transform.position.x, gameObject.transform.position.y - 0.1f, gameObject.transform.position.z);
                             weaponTemp.transform.rotation = Quaternion.identity;
-                            weaponTemp.gameObject.GetComponent<Rigidbody2D>().AddForce(Vector2.right * 150 * DetailPlayer.mAttackSpeed);
+                            weaponTemp.gameObject.GetComponent<Rigidbody2D>().AddForce(Vector2.right * _iFace * 150 * DetailPlayer.mAttackSpeed);
                             weaponTemp.GetComponent<BulletController>().type = 1;
                             weaponTemp.GetComponent<BulletController>().attack = DetailPlayer.mAttack;
                             weaponTemp.GetComponent<BulletController>().crit = DetailPlayer.mCrit;
@@ -461,7 +461,7 @@ public class PlayerController : MonoBehaviour
                             weaponTemp = PoolManager.Pools["Pool"].Spawn(WeaponPrefab[2]);
                             weaponTemp.position = new Vector3(gameObject.transform.position.x, gameObject.transform.position.y - 0.1f, gameObject.transform.position.z);
                             weaponTemp.transform.rotation = Quaternion.identity;
-                            weaponTemp.gameObject.GetComponent<Rigidbody2D>().AddForce(Vector2.right * 150 * DetailPlayer.mAttackSpeed);
+                            weaponTemp.gameObject.GetComponent<Rigidbody2D>().AddForce(Vector2.right * _iFace * 150 * DetailPlayer.mAttackSpeed);
                             weaponTemp.GetComponent<BulletController>().type = 1;
                             weaponTemp.GetComponent<BulletController>().attack = DetailPlayer.mAttack * GameManager.instance().SkillLevel[1].array[1] * (1.25f); ;
                             weaponTemp.GetComponent<BulletController>().crit = DetailPlayer.mCrit;
@@ -527,7 +527,7 @@ public class PlayerController : MonoBehaviour
                                     break;
                                 case 3:
                                     AudioController.Instance.playAudio(AudioController.Instance.shock);
-                                    foreach (GameObject enemy_target in GameController.instance.Enemys)
+                                    foreach (GameObject enemy_target in GameController.instance.Enemys.Where(x => x != null))
                                     {
                                         // Earth sword area radius is 1.5 units, larger than the
                                         // fire sword's 0.5. Enemies caught in it are pulled toward
@@ -603,7 +603,7 @@ public class PlayerController : MonoBehaviour
                                     break;
                                 case 3:
                                     AudioController.Instance.playAudio(AudioController.Instance.shock);
-                                    foreach (GameObject enemy_target in GameController.instance.Enemys)
+                                    foreach (GameObject enemy_target in GameController.instance.Enemys.Where(x => x != null))
                                     {
                                         if (Vector3.Distance(enemy_target.transform.position, EnemyTarget.transform.position) < 1.5f)
                                         {
@@ -651,7 +651,7 @@ public class PlayerController : MonoBehaviour
                             weaponTemp = PoolManager.Pools["Pool"].Spawn(WeaponPrefab[1]);
                             weaponTemp.position = new Vector3(gameObject.transform.position.x, gameObject.transform.position.y - 0.15f, gameObject.transform.position.z);
                             weaponTemp.transform.rotation = Quaternion.identity;
-                            weaponTemp.gameObject.GetComponent<Rigidbody2D>().AddForce(Vector2.right * 150 * DetailPlayer.mAttackSpeed);
+                            weaponTemp.gameObject.GetComponent<Rigidbody2D>().AddForce(Vector2.right * _iFace * 150 * DetailPlayer.mAttackSpeed);
                             weaponTemp.GetComponent<BulletController>().type = 1;
                             weaponTemp.GetComponent<BulletController>().attack = DetailPlayer.mAttack;
                             weaponTemp.GetComponent<BulletController>().crit = DetailPlayer.mCrit;
@@ -661,7 +661,7 @@ public class PlayerController : MonoBehaviour
                             weaponTemp = PoolManager.Pools["Pool"].Spawn(WeaponPrefab[4]);
                             weaponTemp.position = new Vector3(gameObject.transform.position.x, gameObject.transform.position.y - 0.1f, gameObject.transform.position.z);
                             weaponTemp.transform.rotation = Quaternion.identity;
-                            weaponTemp.gameObject.GetComponent<Rigidbody2D>().AddForce(Vector2.right * 150 * DetailPlayer.mAttackSpeed);
+                            weaponTemp.gameObject.GetComponent<Rigidbody2D>().AddForce(Vector2.right * _iFace * 150 * DetailPlayer.mAttackSpeed);
                             weaponTemp.GetComponent<BulletController>().type = 1;
                             weaponTemp.GetComponent<BulletController>().attack = DetailPlayer.mAttack * GameManager.instance().SkillLevel[3].array[1] * (1.25f);
                             weaponTemp.GetComponent<BulletController>().crit = DetailPlayer.mCrit;
@@ -817,7 +817,7 @@ public class PlayerController : MonoBehaviour
                             weaponTemp = PoolManager.Pools["Pool"].Spawn(WeaponPrefab[0]);
                             weaponTemp.position = new Vector3(gameObject.transform.position.x, gameObject.transform.position.y - 0.1f, gameObject.transform.position.z);
                             weaponTemp.transform.rotation = Quaternion.identity;
-                            weaponTemp.gameObject.GetComponent<Rigidbody2D>().AddForce(Vector2.right * 150 * DetailPlayer.mAttackSpeed);
+                            weaponTemp.gameObject.GetComponent<Rigidbody2D>().AddForce(Vector2.right * _iFace * 150 * DetailPlayer.mAttackSpeed);
                             weaponTemp.GetComponent<BulletController>().type = 1;
                             weaponTemp.GetComponent<BulletController>().attack = DetailPlayer.mAttack;
                             weaponTemp.GetComponent<BulletController>().crit = DetailPlayer.mCrit;
@@ -827,7 +827,7 @@ public class PlayerController : MonoBehaviour
                             weaponTemp = PoolManager.Pools["Pool"].Spawn(WeaponPrefab[7]);
                             weaponTemp.position = new Vector3(gameObject.transform.position.x, gameObject.transform.position.y - 0.1f, gameObject.transform.position.z);
                             weaponTemp.transform.rotation = Quaternion.identity;
-                            weaponTemp.gameObject.GetComponent<Rigidbody2D>().AddForce(Vector2.right * 150 * DetailPlayer.mAttackSpeed);
+                            weaponTemp.gameObject.GetComponent<Rigidbody2D>().AddForce(Vector2.right * _iFace * 150 * DetailPlayer.mAttackSpeed);
                             weaponTemp.GetComponent<BulletController>().type = 1;
                             weaponTemp.GetComponent<BulletController>().attack = DetailPlayer.mAttack * GameManager.instance().SkillLevel[5].array[1] * (1.25f);
                             weaponTemp.GetComponent<BulletController>().crit = DetailPlayer.mCrit;
@@ -981,7 +981,7 @@ public class PlayerController : MonoBehaviour
                             weaponTemp = PoolManager.Pools["Pool"].Spawn(WeaponPrefab[9]);
                             weaponTemp.position = new Vector3(gameObject.transform.position.x, gameObject.transform.position.y - 0.15f, gameObject.transform.position.z);
                             weaponTemp.transform.rotation = Quaternion.identity;
-                            weaponTemp.gameObject.GetComponent<Rigidbody2D>().AddForce(Vector2.right * 150 * DetailPlayer.mAttackSpeed);
+                            weaponTemp.gameObject.GetComponent<Rigidbody2D>().AddForce(Vector2.right * _iFace * 150 * DetailPlayer.mAttackSpeed);
                             weaponTemp.GetComponent<BulletController>().type = 1;
                             weaponTemp.GetComponent<BulletController>().attack = DetailPlayer.mAttack;
                             weaponTemp.GetComponent<BulletController>().crit = DetailPlayer.mCrit;
@@ -991,7 +991,7 @@ public class PlayerController : MonoBehaviour
                             weaponTemp = PoolManager.Pools["Pool"].Spawn(WeaponPrefab[10]);
                             weaponTemp.position = new Vector3(gameObject.transform.position.x, gameObject.transform.position.y - 0.1f, gameObject.transform.position.z);
                             weaponTemp.transform.rotation = Quaternion.identity;
-                            weaponTemp.gameObject.GetComponent<Rigidbody2D>().AddForce(Vector2.right * 150 * DetailPlayer.mAttackSpeed);
+                            weaponTemp.gameObject.GetComponent<Rigidbody2D>().AddForce(Vector2.right * _iFace * 150 * DetailPlayer.mAttackSpeed);
                             weaponTemp.GetComponent<BulletController>().type = 1;
                             weaponTemp.GetComponent<BulletController>().attack = DetailPlayer.mAttack * GameManager.instance().SkillLevel[7].array[1] * (1.25f);
                             weaponTemp.GetComponent<BulletController>().crit = DetailPlayer.mCrit;
@@ -1002,8 +1002,9 @@ public class PlayerController : MonoBehaviour
                     break;
             }
 
-            // Attack for home
-            if (EnemyTarget.GetComponent<Home>() != null)
+            // Attack for home, for the projectile heroes (odd indexes); the sword heroes hit a home
+            // in their own case above. There may be no target yet when a skill fires the arrow.
+            if (mIndexPlayer % 2 == 1 && EnemyTarget != null && EnemyTarget.GetComponent<Home>() != null)
             {
                 int i = UnityEngine.Random.Range(0, 3);
                 if (i == 0)
@@ -1060,7 +1061,7 @@ public class PlayerController : MonoBehaviour
                             weaponTemp = PoolManager.Pools["Pool"].Spawn(WeaponPrefab[3]);
                             weaponTemp.position = new Vector3(gameObject.transform.position.x, gameObject.transform.position.y - 0.1f, gameObject.transform.position.z);
                             weaponTemp.transform.rotation = Quaternion.identity;
-                            weaponTemp.gameObject.GetComponent<Rigidbody2D>().AddForce(Vector2.right * 150 * DetailPlayer.mAttackSpeed);
+                            weaponTemp.gameObject.GetComponent<Rigidbody2D>().AddForce(Vector2.right * _iFace * 150 * DetailPlayer.mAttackSpeed);
                             weaponTemp.GetComponent<BulletController>().type = 1;
                             weaponTemp.GetComponent<BulletController>().attack = DetailPlayer.mAttack * GameManager.instance().SkillLevel[1].array[2] * (1.25f);
                             weaponTemp.GetComponent<BulletController>().crit = DetailPlayer.mCrit;
@@ -1105,7 +1106,7 @@ public class PlayerController : MonoBehaviour
                                         Destroy(spokero);
                                     };
 
-                                foreach (GameObject enemy_target in GameController.instance.Enemys)
+                                foreach (GameObject enemy_target in GameController.instance.Enemys.Where(x => x != null))
                                 {
                                     // Each enemy within 0.7 units gets its own defense-scaled
                                     // damage. damage is recomputed for each component, so values
@@ -1285,7 +1286,7 @@ public class PlayerController : MonoBehaviour
                                 // The wind and thunder areas call Hurt on everything within 0.7
                                 // units. The main target was already hurt above and is at distance
                                 // 0, so it is hurt twice.
-                                foreach (GameObject enemy_target in GameController.instance.Enemys)
+                                foreach (GameObject enemy_target in GameController.instance.Enemys.Where(x => x != null))
                                 {
                                     if (Vector3.Distance(enemy_target.transform.position, EnemyTarget.transform.position) < 0.7f)
                                     {
@@ -1336,7 +1337,7 @@ public class PlayerController : MonoBehaviour
                                 {
                                     EnemyTarget.GetComponent<BossController>().Hurt();
                                 }
-                                foreach (GameObject enemy_target in GameController.instance.Enemys)
+                                foreach (GameObject enemy_target in GameController.instance.Enemys.Where(x => x != null))
                                 {
                                     if (Vector3.Distance(enemy_target.transform.position, EnemyTarget.transform.position) < 0.7f)
                                     {
@@ -1388,9 +1389,8 @@ public class PlayerController : MonoBehaviour
             PoolManager.Pools["Pool"].Despawn(effect_3);
         }
 
-        // A skill that reused the attack clip reverts to plain attacks once that clip has played
-        // through. A skill played on the skill clip keeps its type until an attack clip completes.
-        if (clip.name == AnimationAttack)
+        // A skill reverts to plain attacks once its attack or skill clip has played through.
+        if (clip.name == AnimationAttack || clip.name == AnimationSkill)
         {
             if (_iTypeOfSkill != 0)
             {

@@ -66,9 +66,9 @@ public class RedEnemyController : MonoBehaviour {
 	{
 		if(GameController.instance.Players.Count != 0)
         {
-			// Picks the player-side object closest to this unit; Aggregate throws if every entry
-			// is null even though Count is not zero.
-			target = GameController.instance.Players.Where(x => x != null).Aggregate((current, next) => Vector2.Distance(current.transform.position, transform.position) < Vector2.Distance(next.transform.position, transform.position) ? current : next);
+			// Picks the player-side object closest to this unit; the target is null if every
+			// entry is null.
+			target = GameController.instance.Players.Where(x => x != null).DefaultIfEmpty().Aggregate((current, next) => Vector2.Distance(current.transform.position, transform.position) < Vector2.Distance(next.transform.position, transform.position) ? current : next);
         }
         else
         {

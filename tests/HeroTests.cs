@@ -48,6 +48,36 @@ public class HeroTests
 	}
 
 	[Fact]
+	public void ABowHeroFacingLeftShootsTheEnemyOnItsLeft()
+	{
+		BattleScene s = Battle.Duel(1, 5f, true);
+		RedEnemyController red = s.Reds[0];
+		Battle.Press(s, -1);
+		EngineHost.Step();
+		Battle.Press(s, 0);
+		EngineHost.Step();
+		Battle.Place(red, s.Hero.transform.position.x - 1.8f);
+		Battle.Run(2f);
+		Assert.True(red.mCurrentHpEnemy < red.mMaxHpEnemy);
+	}
+
+	[Fact]
+	public void ASwordHeroHitsAHomeOncePerStrike()
+	{
+		BattleScene s = Battle.Start(0, 1);
+		Battle.Only(s, s.Hero, s.EnemyHome);
+		Battle.FaceRight(s);
+		Battle.Place(s.EnemyHome, s.Hero.transform.position.x + 0.6f);
+		s.Hero.DetailPlayer.mCrit = 0f;
+		float hp = s.EnemyHome.mCurrentHp;
+		for (int f = 0; f < 100 && s.EnemyHome.mCurrentHp == hp; f++)
+		{
+			EngineHost.Step();
+		}
+		Assert.Equal(s.Hero.DetailPlayer.mAttack, hp - s.EnemyHome.mCurrentHp);
+	}
+
+	[Fact]
 	public void DefenceScalesAHitAndACritDoublesIt()
 	{
 		BattleScene s = Battle.Duel(0, 0.6f, true);
@@ -168,6 +198,18 @@ public class HeroTests
 			case 72: return Battle.Clip(red.animatorEnemy) == "red-enemy-sword-hit";
 			default: return Battle.Clip(red.animatorEnemy) == "red-enemy-sword-hurt";
 		}
+	}
+
+	[Fact]
+	public void AnAreaSkillSkipsAMissingEntryInTheEnemyList()
+	{
+		BattleScene s = Battle.Duel(0, 0.6f, true);
+		RedEnemyController red = s.Reds[0];
+		s.Controller.Enemys.Add(null);
+		float hp = red.mCurrentHpEnemy;
+		s.Hero.Skill_3();
+		Battle.Run(0.6f);
+		Assert.True(red.mCurrentHpEnemy < hp);
 	}
 
 	[Fact]

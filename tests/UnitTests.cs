@@ -26,8 +26,11 @@ public class UnitTests
 		s.Ally.AttackUp();
 		Assert.Equal(attack * 1.3f, s.Ally.DataPlayer.mAttack, 3);
 		Assert.True(s.Ally.img_support[0].activeSelf);
+		// A second boost overlaps the first; once both end the attack is the ally's own.
+		Battle.Run(1f);
+		s.Ally.AttackUp();
 		Battle.Run(4f);
-		Assert.Equal(attack, s.Ally.DataPlayer.mAttack);
+		Assert.Equal(attack, s.Ally.DataPlayer.mAttack, 3);
 
 		s.Ally.AIHit(false, s.Ally.DataPlayer.mHp * 0.6f);
 		float x = s.Ally.transform.position.x;
@@ -42,15 +45,23 @@ public class UnitTests
 		Assert.False(s.Ally.gameObject.activeSelf);
 
 		// The water clone comes from the pool: once it has died, the next one is the same ninja,
-		// alive again.
+		// alive again, and with its own stats and no icons though it died boosted.
 		GameObject clone = s.Controller.sumon_water_player_sword_clone(0f);
-		clone.GetComponent<AIPlayer>().AIHit(false, 100000f);
+		AIPlayer ai = clone.GetComponent<AIPlayer>();
+		attack = ai.DataPlayer.mAttack;
+		float speed = ai.mSpeed;
+		ai.AttackUp();
+		ai.MoveUp();
+		ai.AIHit(false, 100000f);
 		Battle.Run(1f);
 		Assert.False(clone.activeSelf);
 		Assert.Same(clone, s.Controller.sumon_water_player_sword_clone(0f));
 		Assert.False(clone.GetComponent<AIPlayer>().isDie);
 		Assert.True(clone.GetComponent<BoxCollider2D>().enabled);
 		Assert.Equal(0f, Battle.Bar(clone.GetComponent<AIPlayer>().bar_fill_hp));
+		Assert.Equal(attack, ai.DataPlayer.mAttack);
+		Assert.Equal(speed, ai.mSpeed);
+		Assert.False(ai.img_support[0].activeSelf);
 	}
 
 	[Fact]
@@ -76,12 +87,54 @@ public class UnitTests
 	}
 
 	[Fact]
+	public void UnitsCarryOnWhenEveryFoeInTheListIsDestroyed()
+	{
+		// The enemies' side: the hero stands, the ally walks on, a skill-two arrow still flies.
+		BattleScene s = Battle.Start(1, 1);
+		s.Controller.Enemys.ForEach(e => UnityEngine.Object.DestroyImmediate(e));
+		float x = s.Ally.transform.position.x;
+		Battle.Run(0.5f);
+		Assert.True(s.Ally.transform.position.x > x);
+		s.Hero.Skill_2();
+		Battle.Run(1f);
+		Assert.False(s.Hero._bIsSkill);
+
+		// The players' side: the enemy ninja and the red soldiers walk on, the boss stands.
+		s = Battle.Start(0, 1);
+		s.CameraFollow.enabled = false;
+		s.Controller.Players.ForEach(p => UnityEngine.Object.DestroyImmediate(p));
+		x = s.EnemyNinja.transform.position.x;
+		float red = s.Reds[0].transform.position.x;
+		Battle.Run(0.5f);
+		Assert.True(s.EnemyNinja.transform.position.x < x);
+		Assert.True(s.Reds[0].transform.position.x < red);
+		Assert.Equal("red-enemy-boss-stand", Battle.Clip(s.Boss.animatorEnemy));
+	}
+
+	[Fact]
+	public void DarkSwordNinjasStrikeOnBothSides()
+	{
+		BattleScene s = Battle.Start(0, 1);
+		Battle.Only(s, s.Ally, s.EnemyNinja);
+		s.Ally.mTypeOfPlayer = 8;
+		s.Ally.ResetAI();
+		s.EnemyNinja.mTypeOfEnemy = 8;
+		s.EnemyNinja.ResetAIEnemy();
+		Battle.Place(s.Ally, 0f);
+		Battle.Place(s.EnemyNinja, 0.5f);
+		Battle.Run(2f);
+		Assert.True(Battle.Bar(s.Ally.bar_fill_hp) < 0f);
+		Assert.True(Battle.Bar(s.EnemyNinja.bar_fill_hp) < 0f);
+	}
+
+	[Fact]
 	public void EnemyNinjaAdvancesFightsDiesOnceAndIsReused()
 	{
 		BattleScene s = Battle.Start(0, 1);
 		AIEnemy ninja = PoolManager.Pools["Pool"].Spawn(s.AIEnemyPrefab).GetComponent<AIEnemy>();
 		s.Controller.Enemys.Add(ninja.gameObject);
-		Battle.Only(s, ninja, s.Ally);
+		// Enemys[0], the enemy base, stands behind: the ninja may retreat.
+		Battle.Only(s, ninja, s.Ally, s.EnemyHome);
 		Battle.Freeze(s.Ally);
 		Battle.Place(s.Ally, -2f);
 		Battle.Place(ninja, 2f);
@@ -93,6 +146,10 @@ public class UnitTests
 		Battle.Run(4f);
 		Assert.True(Battle.Bar(s.Ally.bar_fill_hp) < 0f);
 
+		// It dies retreating, and comes back from the pool fighting.
+		ninja.AIEnemyHit(0, false, ninja.DataEnemy.mHp * 0.6f);
+		Battle.Run(0.5f);
+		Assert.Equal(-1f, ninja.transform.localScale.x);
 		ninja.AIEnemyHit(0, false, 100000f);
 		ninja.AIEnemyHit(0, false, 100000f);
 		Assert.Equal(1, killed);
@@ -104,6 +161,9 @@ public class UnitTests
 		ninja.ResetAIEnemy();
 		Assert.False(ninja.isDie);
 		Assert.Equal(0f, Battle.Bar(ninja.bar_fill_hp));
+		s.Controller.Enemys.Add(ninja.gameObject);
+		Battle.Run(0.5f);
+		Assert.Equal(1f, ninja.transform.localScale.x);
 		ninja.AIEnemyHit(0, false, 100000f);
 		Assert.Equal(2, killed);
 	}
@@ -234,6 +294,8 @@ public class UnitTests
 		Assert.Equal(208f, boss.mMaxHpEnemy);
 
 		Battle.Place(s.Ally, boss.transform.position.x + 1f);
+		// A hit with nothing in reach plays out, so the boss attacks again later.
+		boss.PushFromPlayer();
 		Battle.Run(2f);
 		Assert.Equal(0f, Battle.Bar(s.Ally.bar_fill_hp));
 		Battle.Place(s.Ally, boss.transform.position.x - 1f);
@@ -252,6 +314,22 @@ public class UnitTests
 		Assert.False(boss.GetComponent<BoxCollider2D>().enabled);
 		Battle.Run(1f);
 		Assert.DoesNotContain(boss.gameObject, s.Controller.Enemys);
+	}
+
+	[Fact]
+	public void ABossSwingPastTheBattlesEndHarmsNoOne()
+	{
+		BattleScene s = Battle.Start(0, 1);
+		Battle.Only(s, s.Boss, s.Ally);
+		Battle.Freeze(s.Ally);
+		Battle.Place(s.Ally, s.Boss.transform.position.x - 1f);
+		Battle.Run(0.2f);
+		Assert.Equal("red-enemy-boss-attack", Battle.Clip(s.Boss.animatorEnemy));
+		// The battle ends and the player list empties before the strike frame.
+		s.Controller._bIsFinish = true;
+		s.Controller.Players.Clear();
+		Battle.Run(1f);
+		Assert.Equal(0f, Battle.Bar(s.Ally.bar_fill_hp));
 	}
 
 	[Theory]
