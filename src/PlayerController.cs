@@ -1002,9 +1002,10 @@ public class PlayerController : MonoBehaviour
                     break;
             }
 
-            // Attack for home, for the projectile heroes (odd indexes); the sword heroes hit a home
-            // in their own case above. There may be no target yet when a skill fires the arrow.
-            if (mIndexPlayer % 2 == 1 && EnemyTarget != null && EnemyTarget.GetComponent<Home>() != null)
+            // Attack for home, for the projectile heroes (odd indexes) and the dark sword, which has
+            // no case above; the other sword heroes hit a home in their own case. There may be no
+            // target yet when a skill fires the arrow.
+            if ((mIndexPlayer % 2 == 1 || mIndexPlayer == 8) && EnemyTarget != null && EnemyTarget.GetComponent<Home>() != null)
             {
                 int i = UnityEngine.Random.Range(0, 3);
                 if (i == 0)
