@@ -41,7 +41,7 @@ static class Battle
 		{
 			Tough(red);
 		}
-		FaceRight(s);
+		Face(s, 1);
 		Place(red, s.Hero.transform.position.x + gap);
 		return s;
 	}
@@ -99,12 +99,12 @@ static class Battle
 	}
 
 	/// <summary>
-	/// A tap to the right turns the hero toward the enemies without moving it.
+	/// A tap on one side (1 right, toward the enemies; -1 left) turns the hero without moving it.
 	/// </summary>
-	public static void FaceRight(BattleScene s)
+	public static void Face(BattleScene s, int side)
 	{
 		float x = s.Hero.transform.position.x;
-		Press(s, 1);
+		Press(s, side);
 		EngineHost.Step();
 		Press(s, 0);
 		EngineHost.Step();

@@ -26,7 +26,7 @@ public class FixTests
 		Battle.Freeze(s.Boss);
 		Battle.Tough(red);
 		s.Boss.mCurrentHpEnemy = s.Boss.mMaxHpEnemy = 100000f;
-		Battle.FaceRight(s);
+		Battle.Face(s, 1);
 		s.Hero.DetailPlayer.mCrit = 0f;
 		float hit = 100f / (100f + s.Boss.getDefense()) * s.Hero.DetailPlayer.mAttack * 2f * 1.25f;
 

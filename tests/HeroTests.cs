@@ -52,10 +52,7 @@ public class HeroTests
 	{
 		BattleScene s = Battle.Duel(1, 5f, true);
 		RedEnemyController red = s.Reds[0];
-		Battle.Press(s, -1);
-		EngineHost.Step();
-		Battle.Press(s, 0);
-		EngineHost.Step();
+		Battle.Face(s, -1);
 		Battle.Place(red, s.Hero.transform.position.x - 1.8f);
 		Battle.Run(2f);
 		Assert.True(red.mCurrentHpEnemy < red.mMaxHpEnemy);
@@ -66,7 +63,7 @@ public class HeroTests
 	{
 		BattleScene s = Battle.Start(0, 1);
 		Battle.Only(s, s.Hero, s.EnemyHome);
-		Battle.FaceRight(s);
+		Battle.Face(s, 1);
 		Battle.Place(s.EnemyHome, s.Hero.transform.position.x + 0.6f);
 		s.Hero.DetailPlayer.mCrit = 0f;
 		float hp = s.EnemyHome.mCurrentHp;
@@ -147,7 +144,7 @@ public class HeroTests
 		Battle.Tough(red);
 		Battle.Place(s.Ally, s.Hero.transform.position.x - 1f);
 		Battle.Place(s.Blue, s.Hero.transform.position.x - 1.5f);
-		Battle.FaceRight(s);
+		Battle.Face(s, 1);
 		Battle.Place(red, s.Hero.transform.position.x + 0.6f);
 		Battle.Run(0.1f);
 
